@@ -1,5 +1,6 @@
 using System;
 using System.Data.SQLite;
+using System.IO;
 using System.Text;
 using JALTANIX.Logging;
 using IRManager.Configuration;
@@ -15,6 +16,8 @@ namespace IRManager.Persistance.Factories
         private static SQLiteConnection _connection;
 
         private static SQLiteTransaction _transaction;
+
+        private const string SCHEMA_RESOURCE = "IRManager.Persistance.Schema.sql";
 
 
         private DBFactory()
@@ -36,6 +39,8 @@ namespace IRManager.Persistance.Factories
                     _connection = new SQLiteConnection(GetConnectionString());
 
                     _connection.Open();
+
+                    CreateMissingTables();
 
                     Logger logger = new Logger(typeof(DBFactory));
                     logger.LogInfoMessage(_connection.State.ToString());
@@ -77,6 +82,20 @@ namespace IRManager.Persistance.Factories
         {
             _transaction = _connection.BeginTransaction();
             return _transaction;
+        }
+
+        /// <summary>
+        /// Runs the schema embedded in the program, whose statements create only the tables and
+        /// indexes that are missing.
+        /// </summary>
+        private static void CreateMissingTables()
+        {
+            using (Stream stream = typeof(DBFactory).Assembly.GetManifestResourceStream(SCHEMA_RESOURCE))
+            using (StreamReader reader = new StreamReader(stream))
+            {
+                SQLiteCommand command = new SQLiteCommand(reader.ReadToEnd(), _connection);
+                command.ExecuteNonQuery();
+            }
         }
 
         private static string GetConnectionString()

@@ -95,7 +95,7 @@ namespace IRManager.Persistance.DAO.SQLite
             {
                 // A constraint violation is reported as a duplicate name. Any other SQLite error
                 // is caught and dropped here, so the caller sees no failure.
-                if (e.ErrorCode == SQLiteErrorCode.Constraint)
+                if (e.ResultCode == SQLiteErrorCode.Constraint)
                 {
                     throw new IRCodeAlreadyInDatabaseException("This IRCode is already in the database and the field name have to be unique");
                 }
@@ -390,7 +390,7 @@ namespace IRManager.Persistance.DAO.SQLite
             {
                 // Same handling as Create: a constraint error becomes a duplicate-name exception
                 // and other SQLite errors are dropped.
-                if (e.ErrorCode == SQLiteErrorCode.Constraint)
+                if (e.ResultCode == SQLiteErrorCode.Constraint)
                 {
                     throw new IRCodeAlreadyInDatabaseException("This IRCode is already in the database and the field name have to be unique");
                 }
@@ -417,7 +417,7 @@ namespace IRManager.Persistance.DAO.SQLite
             {
                 // A constraint error means another row still refers to this code. Every other
                 // SQLite error is reported as not found.
-                if (e.ErrorCode == SQLiteErrorCode.Constraint)
+                if (e.ResultCode == SQLiteErrorCode.Constraint)
                 {
                     throw new IRCodeCurrentlyUsedException("The IRCode is currently use in a composed code");
                 }
@@ -429,9 +429,9 @@ namespace IRManager.Persistance.DAO.SQLite
         }
 
         /// <summary>
-        /// Reads straight from the reader instead of a DataTable. GetString on columns 1 to 3
-        /// throws on a NULL value, while columns 4 to 6 go through GetValue().ToString() and yield
-        /// an empty string for NULL.
+        /// Reads straight from the reader instead of a DataTable. GetString on columns 1 and 2
+        /// throws on a NULL value, while columns 3 to 6 go through GetValue().ToString() and yield
+        /// an empty string for NULL, as a code learned once has no code2.
         /// </summary>
         public List<IRCode> ResearchByIRGroup(IRGroup irGroup)
         {
@@ -451,7 +451,7 @@ namespace IRManager.Persistance.DAO.SQLite
                 iRCode.Number = reader.GetInt32(0);
                 iRCode.Name = reader.GetString(1);
                 iRCode.Code = reader.GetString(2);
-                iRCode.Code2 = reader.GetString(3);
+                iRCode.Code2 = reader.GetValue(3).ToString();
                 iRCode.Code3 = reader.GetValue(4).ToString();
                 iRCode.CodeStop = reader.GetValue(5).ToString();
                 iRCode.Label = reader.GetValue(6).ToString();
