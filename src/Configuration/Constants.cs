@@ -1,4 +1,6 @@
 using System;
+using System.Resources;
+using IRManager.Resources;
 
 namespace IRManager.Configuration
 {
@@ -28,5 +30,13 @@ namespace IRManager.Configuration
         /// default.
         /// </summary>
         public const String GEWA_STOPCODE = "0000 006D 0000 0004 0020 0020 0020 0040 0040 0020 0020 0C00";
+
+        /// <summary>
+        /// The program's messages, in the language LanguageManager has set
+        /// </summary>
+        public static ResourceManager GetResourceManager()
+        {
+            return Messages.ResourceManager;
+        }
     }
 }
