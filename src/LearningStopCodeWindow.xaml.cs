@@ -8,8 +8,6 @@ namespace IRManager
 	using IRManager.Services;
 	using IRManager.Model;
 	using IRManager.ThreadManager;
-	using IRManager.Global_Variables;
-	using IRManager.Exceptions;
 	
 	/// <summary>
 	/// Window use to learn stop code

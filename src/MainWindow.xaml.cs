@@ -7,11 +7,7 @@ using IRManager.Model;
 using IRManager.ThreadManager;
 using System.Diagnostics;
 using System.Collections.ObjectModel;
-using IRManager.Properties;
 
-using IRManager.Renderer;
-using IRManager.Renderer.Global;
-using IRManager.Renderer.Exceptions;
 
 using JALTANIX.Logging;
 using JALTANIX.USBuirt.Windows;

@@ -5,7 +5,6 @@ namespace IRManager.Windows
 	using System.Windows.Controls;
 
 	using JALTANIX.Logging;
-	using IRManager.Global_Variables;
 	using IRManager.Configuration;
 	
 	/// <summary>

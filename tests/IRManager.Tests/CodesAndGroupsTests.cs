@@ -1,9 +1,11 @@
 using System.Linq;
+using System.Threading;
 using IRManager.Model;
 using IRManager.Persistance.DAO.Interfaces;
 using IRManager.Persistance.Exceptions;
 using IRManager.Persistance.Factories;
 using IRManager.Services;
+using IRManager.ThreadManager;
 using Xunit;
 
 namespace IRManager.Tests
@@ -117,8 +119,11 @@ namespace IRManager.Tests
             Assert.Equal(number, read.Number);
             Assert.Equal(new[] { "Screen", "Projector", "Screen" }, read.IRCodes.Select(c => c.Name));
             Assert.Equal("", read.IRCodes[1].Code2);
-            EmitterServices.Emit(read, 1);
-            Assert.Equal(new[] { "S1", "P1", "S1" }, TestSetup.TakeSent());
+            new TestIRCodeThread(read).StartNewThread();
+            Assert.Equal(new[] { "S1", "P1", "S1" }, TestSetup.TakeSent(3));
+            new TestIRCodeThread(null).StartNewThread();
+            Thread.Sleep(300);
+            Assert.Empty(TestSetup.TakeSent());
             Assert.Throws<IRGroupAlreadyInDatabaseException>(() => _groups.Create(iRGroup));
         }
 

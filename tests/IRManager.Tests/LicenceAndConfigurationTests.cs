@@ -3,6 +3,9 @@ using System.IO;
 using System.Reflection;
 using IRManager.Configuration;
 using IRManager.I18N;
+using IRManager.Model;
+using IRManager.NoGUI;
+using IRManager.Persistance.Factories;
 using IRManager.Resources;
 using IRManager.Sources.LicenceManagement;
 using Xunit;
@@ -34,6 +37,25 @@ namespace IRManager.Tests
             saved.ActivationNumber = 0;
             Assert.False(saved.IsLicenceActivated());
             Assert.Equal(Convert.ToInt64(Licence.GetInstallationNumber()).ToString(), Licence.GetInstallationNumber());
+        }
+
+        [Fact]
+        public void StartWithoutWindowsSendsNothingWithoutAnActivatedLicence()
+        {
+            TestSetup.TakeSent();
+            IRCode iRCode = new IRCode();
+            iRCode.Name = "Door";
+            iRCode.Code = "D1";
+            AbstractDAOFactory.GetDAOFactory().GetIRCodeDAO().Create(iRCode);
+            Licence licence = new Licence();
+            licence.LicenceNumber = "IRM-2041-7781";
+            licence.ActivationNumber = 987654321;
+            licence.Save();
+
+            ConsoleApplication.Send("Door");
+
+            Assert.Empty(TestSetup.TakeSent());
+            Assert.Contains("Door is not sent", File.ReadAllText(Path.Combine(Constants.DIRECTORY_PATH, "IRManager.log")));
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using IRManager.Configuration;
 using UsbUirt;
 using Xunit;
@@ -38,10 +39,15 @@ namespace IRManager.Tests
         }
 
         /// <summary>
-        /// The codes sent since the last call, in order, without their repeat counts.
+        /// The codes sent since the last call, in order, without their repeat counts; waits up to
+        /// five seconds for at least the expected number.
         /// </summary>
-        public static string[] TakeSent()
+        public static string[] TakeSent(int expected = 0)
         {
+            for (int i = 0; i < 50 && File.ReadAllLines(SentFile).Length < expected; i++)
+            {
+                Thread.Sleep(100);
+            }
             string[] sent = File.ReadAllLines(SentFile).Select(line => line.Split('\t')[0]).ToArray();
             File.WriteAllText(SentFile, "");
             return sent;
