@@ -8,7 +8,6 @@ using IRManager.ThreadManager;
 using System.Diagnostics;
 using System.Collections.ObjectModel;
 
-
 using JALTANIX.Logging;
 using JALTANIX.USBuirt.Windows;
 using IRManager.Resources;

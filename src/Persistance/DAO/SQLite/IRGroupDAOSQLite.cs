@@ -69,13 +69,7 @@ namespace IRManager.Persistance.DAO.SQLite
         /// </summary>
         public IRGroup ResearchByNumber(int number)
         {
-            SQLiteCommand _com = new SQLiteCommand(DBFactory.GetSQLiteConnection());
-            SQLiteParameter numberParam = new SQLiteParameter("numero");
-            numberParam.Value = number;
-            _com.CommandText = _researchByNumberQuery;
-            _com.Parameters.Add(numberParam);
-            List<IRGroup> iRGroups = Read(_com);
-            return iRGroups.Count == 1 ? iRGroups[0] : null;
+            return ResearchOne(_researchByNumberQuery, "numero", number);
         }
 
         /// <summary>
@@ -83,13 +77,7 @@ namespace IRManager.Persistance.DAO.SQLite
         /// </summary>
         public IRGroup ResearchByName(string name)
         {
-            SQLiteCommand _com = new SQLiteCommand(DBFactory.GetSQLiteConnection());
-            SQLiteParameter nameParam = new SQLiteParameter("nom");
-            nameParam.Value = name;
-            _com.CommandText = _researchByNameQuery;
-            _com.Parameters.Add(nameParam);
-            List<IRGroup> iRGroups = Read(_com);
-            return iRGroups.Count == 1 ? iRGroups[0] : null;
+            return ResearchOne(_researchByNameQuery, "nom", name);
         }
 
         /// <summary>
@@ -144,6 +132,17 @@ namespace IRManager.Persistance.DAO.SQLite
                 }
                 throw;
             }
+        }
+
+        private IRGroup ResearchOne(string query, string parameterName, object value)
+        {
+            SQLiteCommand _com = new SQLiteCommand(DBFactory.GetSQLiteConnection());
+            SQLiteParameter parameter = new SQLiteParameter(parameterName);
+            parameter.Value = value;
+            _com.CommandText = query;
+            _com.Parameters.Add(parameter);
+            List<IRGroup> iRGroups = Read(_com);
+            return iRGroups.Count == 1 ? iRGroups[0] : null;
         }
 
         private List<IRGroup> Read(SQLiteCommand command)
