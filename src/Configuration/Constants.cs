@@ -26,8 +26,8 @@ namespace IRManager.Configuration
         public const int MAX_LEARNING = 3;
 
         /// <summary>
-        /// Stop code of Gewa devices, in Pronto format, used when the configuration asks for it by
-        /// default.
+        /// Stop code used for Gewa devices when the configuration asks for it by default. A
+        /// placeholder, a well-formed Pronto code, to be replaced by the Gewa code.
         /// </summary>
         public const String GEWA_STOPCODE = "0000 006D 0000 0004 0020 0020 0020 0040 0040 0020 0020 0C00";
 

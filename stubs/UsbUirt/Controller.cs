@@ -89,7 +89,7 @@ namespace UsbUirt
             LearnSession session = _session;
             if (session != null)
             {
-                session.Cancelled = true;
+                Complete(session, null, null, true, userState);
             }
         }
 
@@ -108,7 +108,7 @@ namespace UsbUirt
         private void Learn(LearnSession session, object userState)
         {
             string code = null;
-            while (code == null && !session.Cancelled && !session.Bursted)
+            while (code == null && !session.Completed && !session.Bursted)
             {
                 code = TakeRemoteLine();
                 if (code == null)
@@ -116,29 +116,40 @@ namespace UsbUirt
                     Thread.Sleep(50);
                 }
             }
-            for (int progress = 10; code != null && progress <= 100 && !session.Cancelled && !session.Bursted; progress += 10)
+            for (int progress = 10; code != null && progress <= 100 && !session.Completed && !session.Bursted; progress += 10)
             {
                 Thread.Sleep(100);
-                LearningEventHandler learning = Learning;
-                if (learning != null)
+                lock (session)
                 {
-                    learning(this, new LearningEventArgs(progress));
+                    LearningEventHandler learning = Learning;
+                    if (learning != null && !session.Completed)
+                    {
+                        learning(this, new LearningEventArgs(progress));
+                    }
                 }
             }
-            bool cancelled = session.Cancelled;
-            Exception error = null;
-            if (cancelled)
+            Exception error = code == null ? new InvalidOperationException("No IR code was received.") : null;
+            Complete(session, code, error, false, userState);
+        }
+
+        /// <summary>
+        /// Raises LearnCompleted for the session unless it has completed already, so that a learn
+        /// completes once, by its cancel or by its own end, whichever comes first.
+        /// </summary>
+        private void Complete(LearnSession session, string code, Exception error, bool cancelled, object userState)
+        {
+            lock (session)
             {
-                code = null;
-            }
-            else if (code == null)
-            {
-                error = new InvalidOperationException("No IR code was received.");
-            }
-            LearnCompletedEventHandler completed = LearnCompleted;
-            if (completed != null)
-            {
-                completed(this, new LearnCompletedEventArgs(code, error, cancelled, userState));
+                if (session.Completed)
+                {
+                    return;
+                }
+                session.Completed = true;
+                LearnCompletedEventHandler completed = LearnCompleted;
+                if (completed != null)
+                {
+                    completed(this, new LearnCompletedEventArgs(code, error, cancelled, userState));
+                }
             }
         }
 
@@ -165,7 +176,7 @@ namespace UsbUirt
 
         private class LearnSession
         {
-            public volatile bool Cancelled;
+            public volatile bool Completed;
 
             public volatile bool Bursted;
         }
