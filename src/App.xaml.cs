@@ -49,6 +49,7 @@ namespace IRManager
                 MessageBoxImage.Hand);
                 logger.LogError(ae.ToString());
                 this.Shutdown();
+                return;
             }
             catch (Exception ex)
             {
@@ -56,6 +57,7 @@ namespace IRManager
                 MessageBoxImage.Hand);
                 logger.LogError(ex.ToString());
                 this.Shutdown();
+                return;
             }
 
             //Console Application

@@ -119,8 +119,8 @@ namespace IRManager
             if (e.NewValue == 100)
             {
                 // The worker stores the code in the static LearningIRCodeThread._code only after
-                // progress reaches 100, so it is read from there after a short pause.
-                Thread.Sleep(100);
+                // progress reaches 100, so it is read from there once the worker has stored it.
+                LearningIRCodeThread._codeStored.WaitOne();
 
                 var IRCode = LearningIRCodeThread._code;
 
@@ -164,6 +164,8 @@ namespace IRManager
 
         private void btnFinish_Click(object sender, RoutedEventArgs e)
         {
+            _uSBuirtServices.CanceledLearning();
+
             MessageBox.Show(Messages.LearningFinished_Body, Messages.LearningFinished_Title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
 
             LearningFinished();

@@ -140,8 +140,8 @@ namespace IRManager
 			// for Finish or Cancel.
 			if(e.NewValue==100)
 			{
-				// Short pause so the learning thread can publish _code before it is read.
-				System.Threading.Thread.Sleep(200);
+				// Waits until the learning thread has published _code before it is read.
+				LearningIRCodeThread._codeStored.WaitOne();
                 string irCode=LearningIRCodeThread._code;
                 Learn(irCode);
                 LearningFinished();
@@ -204,8 +204,8 @@ namespace IRManager
 		/// </summary>
 		private void LearningFinished()
 		{		
-            // Gives the learning thread time to store its code after Bursted or a 100% value.
-            System.Threading.Thread.Sleep(100);
+            // Waits until the learning thread has stored its code after Bursted or a 100% value.
+            LearningIRCodeThread._codeStored.WaitOne();
             // Overwrites any value set by Learn with the thread's latest code.
             _iRCode.CodeStop=LearningIRCodeThread._code;
 

@@ -1,4 +1,3 @@
-using System.Windows.Threading;
 using System.Threading;
 using IRManager.Services;
 
@@ -16,15 +15,17 @@ namespace IRManager.ThreadManager
         public static string _code;
 
         /// <summary>
+        /// Set once the latest thread has stored its result in _code; reset when a thread starts.
+        /// </summary>
+        public static readonly ManualResetEvent _codeStored = new ManualResetEvent(false);
+
+        /// <summary>
         /// Method who learns an IR code in a thread.
         /// </summary>
         private void ThreadStartingPoint()
         {
-            _code = USBuirtServices.GetUSBuirtServices().LearnIRCodePronto();            
-            // After learning, the thread stays in a dispatcher loop; as a background thread it
-            // ends with the process.
-            Dispatcher.Run();
-
+            _code = USBuirtServices.GetUSBuirtServices().LearnIRCodePronto();
+            _codeStored.Set();
         }
 
         /// <summary>
@@ -32,6 +33,7 @@ namespace IRManager.ThreadManager
         /// </summary>
         public void StartNewThread()
         {
+            _codeStored.Reset();
             Thread thread = new Thread(new ThreadStart(ThreadStartingPoint));
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;

@@ -84,15 +84,17 @@ namespace JALTANIX.USBuirt.Windows
 
                 // Recuperation du flux via un reader
                 StreamReader sr = new StreamReader(reponseStream, Encoding.GetEncoding(850));
-                // The whole response body must be one number with '.' as decimal separator, such
-                // as "2.4". Anything else throws and is handled like having no connection.
-                newversion = double.Parse(sr.ReadToEnd(), CultureInfo.InvariantCulture);
+                string body = sr.ReadToEnd();
                 //fermeture des flux
                 sr.Close();
 
                 reponseStream.Close();
 
                 reponse.Close();
+
+                // The whole response body must be one number with '.' as decimal separator, such
+                // as "2.4". Anything else throws and is handled like having no connection.
+                newversion = double.Parse(body, CultureInfo.InvariantCulture);
             }
             catch
             {
@@ -159,7 +161,7 @@ namespace JALTANIX.USBuirt.Windows
                      // Starting a URL opens it with the system's default handler.
                      Process.Start(
                          new ProcessStartInfo(
-                             "http://updates.example/soft/irmanager/setup.exe"));
+                             urlSetup));
 
             }
             catch
