@@ -13,7 +13,7 @@ namespace IRManager.Model
         private int _number;
         private String _code;
         private String _label;
-        private List<IRCode> _iRCodes = new List<IRCode>();
+        private List<IRCode> _iRCodes;
         private List<Icon> _icons = new List<Icon>();
                
 

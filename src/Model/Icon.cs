@@ -13,7 +13,7 @@ namespace IRManager.Model
         private String _code;
         private String _label;
         private String _uri;
-        private List<IRCode> _iRCodes = new List<IRCode>();
+        private List<IRCode> _iRCodes;
         private List<Category> _categories = new List<Category>();
         
 

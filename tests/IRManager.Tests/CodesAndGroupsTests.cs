@@ -1,3 +1,4 @@
+using System.Data.SQLite;
 using System.Linq;
 using System.Threading;
 using IRManager.Model;
@@ -15,6 +16,10 @@ namespace IRManager.Tests
         private readonly IIRCodeDAO _codes = AbstractDAOFactory.GetDAOFactory().GetIRCodeDAO();
 
         private readonly IIRGroupDAO _groups = AbstractDAOFactory.GetDAOFactory().GetIRGroupDAO();
+
+        private readonly ICategoryDAO _categories = AbstractDAOFactory.GetDAOFactory().GetCategoryDAO();
+
+        private readonly IIconDAO _icons = AbstractDAOFactory.GetDAOFactory().GetIconDAO();
 
         private IRCode SaveCode(string name, string code, string code2 = null, string code3 = null, string codeStop = null)
         {
@@ -41,6 +46,18 @@ namespace IRManager.Tests
             twin.Code = "B1";
             Assert.Throws<IRCodeAlreadyInDatabaseException>(() => _codes.Create(twin));
             Assert.Throws<IRCodeNotFoundException>(() => _codes.ResearchByName("NoSuchCode"));
+
+            new SQLiteCommand("PRAGMA query_only=1", DBFactory.GetSQLiteConnection()).ExecuteNonQuery();
+            try
+            {
+                twin.Name = "TvOff";
+                Assert.Throws<SQLiteException>(() => _codes.Create(twin));
+                Assert.Throws<SQLiteException>(() => _codes.Update(saved));
+            }
+            finally
+            {
+                new SQLiteCommand("PRAGMA query_only=0", DBFactory.GetSQLiteConnection()).ExecuteNonQuery();
+            }
         }
 
         [Fact]
@@ -64,6 +81,24 @@ namespace IRManager.Tests
             _groups.Update(iRGroup);
             Assert.Equal(iRGroup.Number, _groups.ResearchByName("RadioAll").Number);
             Assert.Null(_groups.ResearchByName("Radio"));
+
+            Category category = new Category();
+            category.Code = "Radios";
+            _categories.Create(category);
+            Icon icon = new Icon();
+            icon.Code = "Speaker";
+            _icons.Create(icon);
+            IRCode linked = new IRCode();
+            linked.Name = "RadioUp";
+            linked.Code = "R3";
+            linked.Category = _categories.ResearchAll().Single(c => c.Code == "Radios");
+            linked.Icon = _icons.ResearchAll().Single(i => i.Code == "Speaker");
+            _codes.Create(linked);
+            linked = _codes.ResearchByName("RadioUp");
+            linked.Name = "RadioLouder";
+            _codes.Update(linked);
+            Assert.Equal("RadioLouder", _categories.ResearchAll().Single(c => c.Code == "Radios").IRCodes.Single().Name);
+            Assert.Equal("RadioLouder", _icons.ResearchAll().Single(i => i.Code == "Speaker").IRCodes.Single().Name);
         }
 
         [Fact]

@@ -48,9 +48,10 @@ namespace IRManager.Persistance.Factories
                 catch (Exception e)
                 {
                     Console.WriteLine(e.Message);
-                    // On failure the error goes only to the console and null is returned; the next
-                    // call tries to open again because the field stays null.
+                    // On failure the error reaches the caller; the next call tries to open again
+                    // because the field stays null.
                     _connection = null;
+                    throw;
                 }
             }
 

@@ -94,11 +94,12 @@ namespace IRManager.Persistance.DAO.SQLite
             catch (SQLiteException e)
             {
                 // A constraint violation is reported as a duplicate name. Any other SQLite error
-                // is caught and dropped here, so the caller sees no failure.
+                // reaches the caller as it is.
                 if (e.ResultCode == SQLiteErrorCode.Constraint)
                 {
                     throw new IRCodeAlreadyInDatabaseException("This IRCode is already in the database and the field name have to be unique");
                 }
+                throw;
             }
         }
 
@@ -359,10 +360,15 @@ namespace IRManager.Persistance.DAO.SQLite
             SQLiteParameter label = new SQLiteParameter("libelle");
             SQLiteParameter flag = new SQLiteParameter("flag");
             SQLiteParameter idParam = new SQLiteParameter("numero");
-            // Category and icon links are always written as NULL here, whatever the object holds,
-            // so an update clears both foreign keys.
-            fkIRCategories.Value = null;
-            fkIRIcones.Value = null;
+            // As in Create, a missing category or icon is stored as NULL.
+            if (iRCode.Category != null)
+            {
+                fkIRCategories.Value = iRCode.Category.Number;
+            }
+            if (iRCode.Icon != null)
+            {
+                fkIRIcones.Value = iRCode.Icon.Number;
+            }
             name.Value = iRCode.Name;
             code.Value = iRCode.Code;
             code2.Value = iRCode.Code2;
@@ -389,11 +395,12 @@ namespace IRManager.Persistance.DAO.SQLite
             catch (SQLiteException e)
             {
                 // Same handling as Create: a constraint error becomes a duplicate-name exception
-                // and other SQLite errors are dropped.
+                // and other SQLite errors reach the caller.
                 if (e.ResultCode == SQLiteErrorCode.Constraint)
                 {
                     throw new IRCodeAlreadyInDatabaseException("This IRCode is already in the database and the field name have to be unique");
                 }
+                throw;
             }
         }
 
@@ -444,7 +451,6 @@ namespace IRManager.Persistance.DAO.SQLite
             _com.CommandText = _researchByIRGroupQuery;
             _com.Parameters.Add(number);
             SQLiteDataReader reader = _com.ExecuteReader();
-            // The reader is never closed in this method.
             while (reader.Read())
             {
                 iRCode = new IRCode();
@@ -458,6 +464,7 @@ namespace IRManager.Persistance.DAO.SQLite
                 iRCode.Flag = reader.GetInt32(7);
                 iRCodes.Add(iRCode);
             }
+            reader.Close();
             return iRCodes;
         }
     }
