@@ -122,9 +122,9 @@ namespace IRManager
                 // progress reaches 100, so it is read from there once the worker has stored it.
                 LearningIRCodeThread._codeStored.WaitOne();
 
-                var IRCode = LearningIRCodeThread._code;
+                var irCode = LearningIRCodeThread._code;
 
-                var isLast = Learn(IRCode);
+                var isLast = Learn(irCode);
 
                 if (isLast)
                 {

@@ -54,7 +54,7 @@ namespace IRManager
 
         #region Events Methods
 
-        #region btnSave_Click
+        #region btnFinish_Click
         /// <summary>
         /// Save and close the window
         /// </summary>
@@ -83,8 +83,8 @@ namespace IRManager
 
                 // Keeps only ASCII letters, digits, underscore and hyphen. For example, "TV On!"
                 // becomes "TVOn".
-                Regex reStripHTML = new Regex(@"[^a-zA-Z0-9_-]");
-                cleanString = reStripHTML.Replace(cleanString, "");
+                Regex reInvalidCharacters = new Regex(@"[^a-zA-Z0-9_-]");
+                cleanString = reInvalidCharacters.Replace(cleanString, "");
 
                 // Text made only of stripped characters, such as "!!", is reported as an empty
                 // name.

@@ -127,7 +127,7 @@ namespace IRManager
 		
 		#endregion
 		
-		#region LearningProgressBar_ValueChanged
+		#region pgbLearning_ValueChanged
 		
 		/// <summary>
 		/// Learning is finished, let's return the values and close the window
@@ -228,7 +228,7 @@ namespace IRManager
 		}
         #endregion
 		
-        #region Finish
+        #region Learn
 		
 		/// <summary>
 		/// Store the learned stop code

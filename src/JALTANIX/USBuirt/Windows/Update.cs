@@ -121,13 +121,13 @@ namespace JALTANIX.USBuirt.Windows
             if (newversion > actualVersion)
             {
                 // "{0:0.0}" keeps one decimal, so 2.3 is shown as "2.3".
-                string currentVerion = String.Format("{0:0.0}", actualVersion);
+                string currentVersion = String.Format("{0:0.0}", actualVersion);
                 string latestVersion = String.Format("{0:0.0}", newversion);
 
                 StringBuilder msgBody = new StringBuilder();
                 msgBody.Append(Resources.Messages.UpdateNewUpdateAvailable).Append("\n");      
                 msgBody.Append(Resources.Messages.UpdateNewUpdateAvailable2).Append(" ").Append(appName).Append(" ").Append(newversion.ToString()).Append("\n");
-                msgBody.Append(Resources.Messages.UpdateActualVersion).Append(" ").Append(appName).Append(" ").Append(currentVerion).Append("\n");      
+                msgBody.Append(Resources.Messages.UpdateActualVersion).Append(" ").Append(appName).Append(" ").Append(currentVersion).Append("\n");      
                 msgBody.Append(Resources.Messages.UpdateDownload).Append("\n");
 
                 string msg_title = Resources.Messages.UpdateTitle;

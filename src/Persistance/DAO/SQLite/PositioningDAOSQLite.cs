@@ -23,7 +23,7 @@ namespace IRManager.Persistance.DAO.SQLite
 
         private string _researchByNumberQuery = "SELECT numero, positionX, positionY FROM positions WHERE numero=:numero";
 
-        private string _resaerchByPositioningQuery = "SELECT numero, positionX, positionY FROM positions WHERE positionX=:positionX AND positionY=:positionY";
+        private string _researchByPositioningQuery = "SELECT numero, positionX, positionY FROM positions WHERE positionX=:positionX AND positionY=:positionY";
 
         /// <summary>
         /// The match is on the component's numero, not the position's; the position is the one the
@@ -112,7 +112,7 @@ namespace IRManager.Persistance.DAO.SQLite
             paramX.Value = positioning.XPositioning;
             paramY.Value = positioning.YPositioning;
 
-            command.CommandText = this._resaerchByPositioningQuery;
+            command.CommandText = this._researchByPositioningQuery;
             command.Parameters.Add(paramX);
             command.Parameters.Add(paramY);
 
