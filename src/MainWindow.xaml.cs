@@ -183,7 +183,7 @@ namespace IRManager
 
         private void OpenComposeWindow()
         {
-            IRManager.Windows.ComposeWindow composeWindow = new global::IRManager.Windows.ComposeWindow();
+            IRManager.Windows.ComposeWindow composeWindow = new Windows.ComposeWindow();
             composeWindow.ShowDialog();
         }
 

@@ -131,7 +131,7 @@ namespace IRManager.Windows
             cbLanguage.SelectedIndex = conf.Language;
 			cbxIsSplashScreenAtStartup.IsChecked=conf.IsSplashScreenAtStartup;
 			// Assigning IsChecked fires cbxIsAskStopCode_Checked when the value changes, which may
-			// disable and clear the Gewa box before line 172 sets it.
+			// disable and clear the Gewa box before it is set below.
 			cbxIsAskStopCode.IsChecked=conf.IsAskStopCode;
 			// Runs after the ask-stop-code box, so a stored true can still be shown here even
 			// while the box is disabled.
